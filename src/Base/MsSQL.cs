@@ -1,0 +1,345 @@
+#define DEBUG
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Windows.Forms;
+using System.IO;
+using Microsoft.Win32;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using RenvaVik.Functions;
+using System.Threading;
+
+namespace RenvaVik.Base
+{
+    public class MsSQL : ICloneable, IDisposable
+    {
+
+        /// Windows API Beep function
+        [DllImport("Kernel32.dll")]
+        public static extern bool Beep(int dwFreq, int dwDuration);
+
+        public string sServer;
+        public string sDataBase;
+        public string sUser;
+        public string sPassword;
+        public string sApplicationName;
+
+        public SqlConnection con;
+        private bool isOpen;
+
+        private string sLogPath = "";
+        private object QueryLock = new object();
+
+        private string SqlConStr = "";
+        public bool ReQueryAfterError = false;
+        public int ConTimeOut = 1000;
+
+        public MsSQL(string Server, string DataBase, string User, string Password)
+        {
+            sServer = Server;
+            sDataBase = DataBase;
+            sUser = User;
+            sPassword = Password;
+            sApplicationName = "No Name";
+            con = new SqlConnection();
+
+            SqlConStr = "Server = " + Server + "; Database = " + DataBase + "; User ID = " + User + "; Password = " + Password + "; Trusted_Connection = False; Connect Timeout = 8;";
+            con.ConnectionString = SqlConStr;
+            isOpen = false;
+        }
+
+        public MsSQL(string Server, string DataBase, string User, string Password, string AplicationName)
+        {
+            sServer = Server;
+            sDataBase = DataBase;
+            sUser = User;
+            sPassword = Password;
+            sApplicationName = AplicationName;
+            con = new SqlConnection();
+
+            SqlConStr = "Application Name=" + AplicationName + ";Server = " + Server + "; Database = " + DataBase + "; User ID = " + User + "; Password = " + Password + "; Trusted_Connection = False;Connect Timeout = 8;";
+            con.ConnectionString = SqlConStr;
+            isOpen = false;
+        }
+
+        public MsSQL(string Server, string DataBase, string User, string Password, string AplicationName, bool Asynchronous)
+        {
+            sServer = Server;
+            sDataBase = DataBase;
+            sUser = User;
+            sPassword = Password;
+            sApplicationName = AplicationName;
+            con = new SqlConnection();
+
+            SqlConStr = (Asynchronous ? "Asynchronous Processing=true;" : "") + "Application Name=" + AplicationName + ";Server = " + Server + "; Database = " + DataBase + "; User ID = " + User + "; Password = " + Password + "; Trusted_Connection = False;";
+            con.ConnectionString = SqlConStr;
+            isOpen = false;
+        }
+
+        public MsSQL(string StringConnection)
+        {
+            con = new SqlConnection();
+            SqlConStr = StringConnection; 
+            con.ConnectionString = StringConnection;
+            isOpen = false;
+        }
+
+        public string GetConnectionString()
+        {
+            return SqlConStr;
+        }
+
+        public void LogPath(string Path)
+        {
+            sLogPath = Path;
+        }
+
+        public bool IsAlive()
+        {
+            try
+            {
+                con.Open();
+                con.Close();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        public bool IsAlive(out string ErrorText)
+        {
+            try
+            {
+                con.Open();
+                ErrorText = "Połączenie nawiązane.";
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ErrorText = ex.Message;
+                return false;
+            }
+        }
+
+        public static string[] ListAvailableDatabases(string Serwer, string Login, string Pass)
+        {
+            try
+            {
+                DataTable Tabela = new DataTable();
+
+                Tabela.Clear();
+                SqlConnection sqlCon = new SqlConnection();
+                sqlCon.ConnectionString = "packet size=4096;user id=" + Login + ";application name=wiz;data source=" + Serwer + ";password=" + Pass + ";persist security info=False;initial catalog=master";
+                sqlCon.Open();
+                SqlDataAdapter sqlComm = new SqlDataAdapter("SELECT * FROM master..sysdatabases", sqlCon);
+                DataSet dzb = new DataSet();
+                sqlComm.Fill(dzb, "tabelka");
+                Tabela = dzb.Tables["tabelka"];
+                sqlComm.Dispose();
+
+                string[] Wynik = new string[Tabela.Rows.Count];
+                for (int i = 0; i < Tabela.Rows.Count; i++)
+                {
+                    Wynik[i] = Tabela.Rows[i]["name"].ToString();
+                }
+                return Wynik;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                return new string[0];
+            }
+        }
+
+        public bool Exist_Table(string table)
+        {
+            string SQL = "select count(*) from INFORMATION_SCHEMA.tables where table_name = @table";
+
+            if (con.State != ConnectionState.Open)
+                con.Open();
+            SqlCommand cmd = new SqlCommand(SQL, con);
+            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
+            return ((int)cmd.ExecuteScalar()) > 0;
+        }
+
+        public bool Exist_Table_Column(string table, string column)
+        {
+
+            string SQL = "select count(*) from INFORMATION_SCHEMA.columns " + "where table_name = @table and column_name = @column";
+
+            if (con.State != ConnectionState.Open)
+                con.Open();
+            SqlCommand cmd = new SqlCommand(SQL, con);
+            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
+            cmd.Parameters.AddWithValue("@column", (object)column ?? "");
+            return ((int)cmd.ExecuteScalar()) > 0;
+        }
+
+        public void OpenDataBase()
+        {
+            isOpen = true;
+            con.Open();
+        }
+
+        public void CloseDataBase()
+        {
+            isOpen = false;
+            con.Close();
+        }
+
+        public bool ChangeDataBase(string DataBase)
+        {
+            string fallBackConStr;
+
+            fallBackConStr = con.ConnectionString;
+            try
+            {
+                con.Close();
+                con.ConnectionString = "packet size=4096;user id=" + sUser + ";data source=" + sServer + ";password=" + sPassword +
+                    ";persist security info=False;initial catalog=" + DataBase;
+                con.Open();
+                return true;
+            }
+            catch
+            {
+                con.ConnectionString = fallBackConStr;
+                return false;
+            }
+        }
+
+        public ConnectionState StanPolaczenia()
+        {
+            return con.State;
+        }
+
+        public object ExecSQLScalar(String SQL)
+        {
+#if(DEBUG)
+            System.Diagnostics.Debug.WriteLine(SQL);
+#endif
+            if (con.State != ConnectionState.Open)
+                con.Open();
+            SqlCommand cmd = new SqlCommand(SQL, con);
+            return cmd.ExecuteScalar();
+        }
+
+        public void ExecSQL(string SQL, ref DataTable tabela)
+        {
+            ExecSQL(SQL, ref tabela, 30);
+        }
+
+        public void ExecSQL(string SQL, ref DataTable tabela, int TimeOut)
+        {
+            if (tabela == null) tabela = new DataTable();
+            tabela.Clear();
+            if (con.State != ConnectionState.Open)
+                con.Open();
+            try
+            {
+                DataSet dzb;
+                SqlDataAdapter sqlComm;
+                SqlCommandBuilder builder;
+
+                lock (QueryLock)
+                {
+                    dzb = new DataSet();
+                    sqlComm = new SqlDataAdapter(SQL, con);
+                    builder = new SqlCommandBuilder(sqlComm);
+                    sqlComm.SelectCommand.CommandTimeout = TimeOut;
+                    sqlComm.Fill(dzb, "table");
+                    tabela = dzb.Tables[0];
+                    sqlComm.Dispose();
+                    builder.Dispose();
+                }
+            }
+            catch (SqlException ex)
+            {
+                if (con.State == System.Data.ConnectionState.Closed || con.State == ConnectionState.Broken)
+                {
+                    con.Open();
+                    ExecSQL(SQL, ref tabela, TimeOut);
+                }
+                else
+                {
+                    throw ex;
+                }
+            }
+            if (isOpen == false)
+                con.Close();
+        }
+
+        public void ExecSQL(string SQL, int TimeOut)
+        {
+            if (con.State != ConnectionState.Open)
+                con.Open();
+            try
+            {
+                SqlCommand cmd;
+
+                lock (QueryLock)
+                {
+                    cmd = new SqlCommand(SQL, con);
+                    cmd.CommandTimeout = TimeOut;
+                    cmd.ExecuteNonQuery();
+                    cmd.Dispose();
+                }
+            }
+            catch (SqlException ex)
+            {
+                if (con.State == System.Data.ConnectionState.Closed || con.State == ConnectionState.Broken)
+                {
+                    con.Open();
+                    ExecSQL(SQL, TimeOut);
+                }
+                else throw ex;
+            }
+            if (isOpen == false)
+                con.Close();
+        }
+
+        public void ExecSQL(string SQL)
+        {
+            ExecSQL(SQL, 30);
+        }
+
+        public string DefaultDataDirectory()
+        {
+            MsSQL con = new MsSQL(sServer, "master", sUser, sPassword);
+            string s = (string)con.ExecSQLScalar("SELECT filename FROM sysaltfiles WHERE name = 'master'");
+            return s.Substring(0, s.LastIndexOf('\\') + 1);
+        }
+
+        public string DataDirectoryFromArch(string Plik, string Baza)
+        {
+            MsSQL con = new MsSQL(sServer, "master", sUser, sPassword);
+            DataTable dt = new DataTable();
+            con.ExecSQL("RESTORE FILELISTONLY FROM disk = '" + (Plik ?? "").Replace("'", "''") + "'", ref dt);
+            string s = dt.Select("LogicalName = '" + (Baza ?? "").Replace("'", "''") + "'")[0]["PhysicalName"].ToString();
+            return s.Substring(0, s.LastIndexOf('\\') + 1);
+        }
+
+        #region ICloneable Members
+
+        public object Clone()
+        {
+            MsSQL sql = new MsSQL(sServer, sDataBase, sUser, sPassword, sApplicationName);
+            return sql;
+        }
+        #endregion
+
+     
+        #region IDisposable Members
+
+        public void Dispose()
+        {
+            con.Close();
+            con.Dispose();
+        }
+        #endregion
+
+        public static string TestConnectMessage = "";
+    }
+}

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace RenvaVik.DialogForms.AquaPopup
+{
+    public class cPopupList
+    {
+        
+
+        public List<cPopup> lista = new List<cPopup>();        
+
+
+        public void Add(cPopup popup)
+        {
+            lista.Add(popup);
+            
+        }
+
+        public void Remove(cPopup popup)
+        {
+            lista.Remove(popup);
+        }
+
+        private delegate void EmptyDelegate(Form f);
+        private static EmptyDelegate showHandler;
+
+        public void Refresh()
+        {
+            // Popups stack upward from the bottom of the primary working area, right-aligned, with
+            // list index 0 lowest.
+            int yy = Screen.PrimaryScreen.WorkingArea.Height;
+            for (int i = 0; i < lista.Count; i++)
+            {
+
+                lista[i].popupForm.Location
+                = new System.Drawing.Point(Screen.PrimaryScreen.WorkingArea.Width - lista[i].popupForm.Width, yy - lista[i].popupForm.Height);
+                // Popups are separated by a 15-pixel gap. For example, with a height of 1040 and
+                // 100-pixel popups, the first sits at y 940 and the second at 825.
+                yy -= lista[i].popupForm.Height + 15;
+
+                // Show is queued on the form's own thread, and only when called from another
+                // thread, as the timer does.
+                if (lista[i].popupForm.InvokeRequired)
+                {
+                    lista[i].popupForm.BeginInvoke((EmptyDelegate)(delegate(Form f)
+                    {
+                        f.Show();
+                    })
+                    , lista[i].popupForm);
+                }
+            }
+        }
+
+    }
+}
