@@ -1,0 +1,26 @@
+# Sourced by test.sh and example.sh: installs the Debian packages the library needs here and
+# gives it a display.
+set -e
+root=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
+packages="mono-complete xvfb xauth unixodbc odbc-postgresql libsqliteodbc postgresql gcc"
+missing=""
+for p in $packages; do
+  dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"
+done
+if [ -n "$missing" ]; then
+  apt-get update -q
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -q $missing
+fi
+
+export MONO_IOMAP=all
+cleanup() {
+  [ -n "${xvfb_pid:-}" ] && kill "$xvfb_pid" 2>/dev/null
+  return 0
+}
+trap cleanup EXIT
+if [ -z "${DISPLAY:-}" ]; then
+  Xvfb :77 -screen 0 1280x1024x24 -nolisten tcp >/dev/null 2>&1 &
+  xvfb_pid=$!
+  export DISPLAY=:77
+  sleep 1
+fi
