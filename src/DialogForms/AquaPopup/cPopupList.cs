@@ -19,6 +19,11 @@ namespace RenvaVik.DialogForms.AquaPopup
         public void Remove(cPopup popup)
         {
             lista.Remove(popup);
+            // A popup that leaves the list leaves the screen too, closed on its form's own thread.
+            if (popup.popupForm.InvokeRequired)
+                popup.popupForm.BeginInvoke((EmptyDelegate)(delegate(Form f) { f.Close(); }), popup.popupForm);
+            else
+                popup.popupForm.Close();
         }
 
         private delegate void EmptyDelegate(Form f);
