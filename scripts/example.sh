@@ -3,4 +3,5 @@
 source "$(dirname "$0")/setup.sh"
 cd "$root"
 dotnet build examples/Example
+build_beep examples/Example/bin/Debug/net48
 mono examples/Example/bin/Debug/net48/Example.exe

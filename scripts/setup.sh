@@ -24,3 +24,10 @@ if [ -z "${DISPLAY:-}" ]; then
   export DISPLAY=:77
   sleep 1
 fi
+
+# The speaker stand-in for Kernel32's Beep (stubs/Kernel32), found through RenvaVik.dll.config.
+build_beep() {
+  for dir in "$@"; do
+    gcc -shared -fPIC -O2 -o "$dir/libkernel32beep.so" "$root/stubs/Kernel32/beep.c"
+  done
+}

@@ -3,4 +3,5 @@
 source "$(dirname "$0")/setup.sh"
 cd "$root"
 dotnet build tests/RenvaVik.Tests
+build_beep src/bin/Debug/net48 tests/RenvaVik.Tests/bin/Debug/net48
 dotnet test tests/RenvaVik.Tests --no-build
