@@ -13,14 +13,16 @@ if [ -n "$missing" ]; then
 fi
 
 export MONO_IOMAP=all
+# Processes started here, ended when the script exits.
+pids=""
 cleanup() {
-  [ -n "${xvfb_pid:-}" ] && kill "$xvfb_pid" 2>/dev/null
+  [ -n "$pids" ] && kill $pids 2>/dev/null
   return 0
 }
 trap cleanup EXIT
 if [ -z "${DISPLAY:-}" ]; then
   Xvfb :77 -screen 0 1280x1024x24 -nolisten tcp >/dev/null 2>&1 &
-  xvfb_pid=$!
+  pids="$pids $!"
   export DISPLAY=:77
   sleep 1
 fi

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace RenvaVik.Tests
@@ -20,6 +21,16 @@ namespace RenvaVik.Tests
                 if (form != null) act(form);
             };
             timer.Start();
+        }
+
+        /// <summary>Closes the next message box and hands on its text.</summary>
+        public static void CloseMessageBox(Action<string> seen)
+        {
+            WhenOpen(f => f.GetType().Name == "MessageBoxForm", f =>
+            {
+                seen((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                f.Close();
+            });
         }
 
         public static T Find<T>(Form form, string name) where T : Control
