@@ -16,6 +16,7 @@ export MONO_IOMAP=all
 # Processes started here, ended when the script exits.
 pids=""
 cleanup() {
+  declare -F stop_services >/dev/null && stop_services
   [ -n "$pids" ] && kill $pids 2>/dev/null
   return 0
 }

@@ -2,6 +2,24 @@
 # Builds the library and runs every test with dotnet test (xunit on net48, under mono).
 source "$(dirname "$0")/setup.sh"
 cd "$root"
+
+# A throwaway PostgreSQL cluster on 127.0.0.1:5432 (the port PostgreSQL.cs fixes), user and
+# password renvavik, for the PostgreSQL tests.
+pgbin=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)
+pgdir=$(mktemp -d)
+chown postgres "$pgdir"
+for cluster in $(pg_lsclusters -h | awk '$3 == 5432 && $4 == "online" {print $1 "/" $2}'); do
+  pg_ctlcluster ${cluster%/*} ${cluster#*/} stop
+done
+echo renvavik > "$pgdir/pw"
+runuser -u postgres -- "$pgbin/initdb" -D "$pgdir/data" -U renvavik --pwfile="$pgdir/pw" --auth=scram-sha-256 >/dev/null
+runuser -u postgres -- "$pgbin/pg_ctl" -D "$pgdir/data" -l "$pgdir/log" -w \
+  -o "-c listen_addresses=127.0.0.1 -c port=5432 -k $pgdir" start
+stop_services() {
+  runuser -u postgres -- "$pgbin/pg_ctl" -D "$pgdir/data" -m fast -w stop >/dev/null
+  rm -rf "$pgdir"
+}
+
 dotnet build tests/RenvaVik.Tests
 build_beep src/bin/Debug/net48 tests/RenvaVik.Tests/bin/Debug/net48
 dotnet test tests/RenvaVik.Tests --no-build
