@@ -5,16 +5,16 @@ namespace RenvaVik.DialogForms
 {
     public partial class InputBox
     {
-        formInputBox forma;
+        DialogForms.formInputBox forma;
 
          public InputBox()
         {
-            forma = new formInputBox();
+            forma = new DialogForms.formInputBox();
         }
 
         public InputBox(char PasswordChar)
         {
-            forma = new formInputBox();
+            forma = new DialogForms.formInputBox();
             forma.Odczyt.PasswordChar = PasswordChar;
         }
 
