@@ -66,7 +66,7 @@ namespace RenvaVik.Functions
 				StreamWriter file;
 				// Lines are written in windows-1250, and readers need the same encoding.
 				file = new StreamWriter(LogFile, true, Encoding.GetEncoding("windows-1250"));
-				file.WriteLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "> " + Text);
+				file.WriteLine((AddDateTime ? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "> " : "") + Text);
 				file.Close();
 			}
 			catch { }

@@ -14,7 +14,10 @@ namespace RenvaVik.Safe{
         public int MaxClients = 1;
         public string DaneFirmy = "<brak nazwy>";
         public string Tag = "";
+        [System.Xml.Serialization.XmlIgnore]
         public Version Wersja = new Version(1, 0, 0, 0);
+        [System.Xml.Serialization.XmlElement("Wersja")]
+        public string WersjaXML { get { return Wersja.ToString(); } set { Wersja = new Version(value); } }
 
         public string ToXML(){
             System.IO.MemoryStream ms = new System.IO.MemoryStream();

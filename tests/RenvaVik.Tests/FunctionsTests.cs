@@ -89,6 +89,14 @@ namespace RenvaVik.Tests
         }
 
         [Fact]
+        public void cLogWritesNoDateTimeWhenAddDateTimeIsOff()
+        {
+            string file = Path.Combine(folder, "bez-daty.log");
+            new cLog(file) { AddDateTime = false }.LogAdd("Wpis");
+            Assert.Equal("Wpis", File.ReadAllLines(file).Single());
+        }
+
+        [Fact]
         public void cSerializeKeepsAnObjectAsStringStreamAndZipFile()
         {
             cSerialize<Sample> serialize = new cSerialize<Sample>();

@@ -17,11 +17,12 @@ namespace RenvaVik.Tests
             cSafe safe = new cSafe(config, "klucz");
             Assert.Null(safe.Load());
 
-            safe.Save(new cSafeInfo { MaxClients = 5, DaneFirmy = "Firma Łódź", Wersja = new Version(2, 1) });
+            safe.Save(new cSafeInfo { MaxClients = 5, DaneFirmy = "Firma Łódź", Wersja = new Version(2, 1, 0, 3) });
             Assert.DoesNotContain("Firma", config.GetValue("key", "sn", ""));
             cSafeInfo info = safe.Load();
             Assert.Equal(5, info.MaxClients);
             Assert.Equal("Firma Łódź", info.DaneFirmy);
+            Assert.Equal(new Version(2, 1, 0, 3), info.Wersja);
 
             Assert.Null(new cSafe(config, "inny").Load());
             config.SetValue("key", "sn", "uszkodzone");
