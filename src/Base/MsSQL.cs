@@ -82,6 +82,13 @@ namespace RenvaVik.Base
             con = new SqlConnection();
             SqlConStr = StringConnection; 
             con.ConnectionString = StringConnection;
+            // Clone, ChangeDataBase and the data folder calls build their connections from these fields.
+            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(StringConnection);
+            sServer = builder.DataSource;
+            sDataBase = builder.InitialCatalog;
+            sUser = builder.UserID;
+            sPassword = builder.Password;
+            sApplicationName = builder.ApplicationName;
             isOpen = false;
         }
 
@@ -114,6 +121,7 @@ namespace RenvaVik.Base
             try
             {
                 con.Open();
+                con.Close();
                 ErrorText = "Połączenie nawiązane.";
                 return true;
             }
@@ -126,12 +134,12 @@ namespace RenvaVik.Base
 
         public static string[] ListAvailableDatabases(string Serwer, string Login, string Pass)
         {
+            SqlConnection sqlCon = new SqlConnection();
             try
             {
                 DataTable Tabela = new DataTable();
 
                 Tabela.Clear();
-                SqlConnection sqlCon = new SqlConnection();
                 sqlCon.ConnectionString = "packet size=4096;user id=" + Login + ";application name=wiz;data source=" + Serwer + ";password=" + Pass + ";persist security info=False;initial catalog=master";
                 sqlCon.Open();
                 SqlDataAdapter sqlComm = new SqlDataAdapter("SELECT * FROM master..sysdatabases", sqlCon);
@@ -152,17 +160,33 @@ namespace RenvaVik.Base
                 MessageBox.Show(ex.Message);
                 return new string[0];
             }
+            finally
+            {
+                sqlCon.Dispose();
+            }
         }
 
         public bool Exist_Table(string table)
         {
             string SQL = "select count(*) from INFORMATION_SCHEMA.tables where table_name = @table";
 
-            if (con.State != ConnectionState.Open)
-                con.Open();
-            SqlCommand cmd = new SqlCommand(SQL, con);
-            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
-            return ((int)cmd.ExecuteScalar()) > 0;
+            lock (QueryLock)
+            {
+                if (con.State != ConnectionState.Open)
+                    con.Open();
+                SqlCommand cmd = new SqlCommand(SQL, con);
+                cmd.Parameters.AddWithValue("@table", (object)table ?? "");
+                try
+                {
+                    return ((int)cmd.ExecuteScalar()) > 0;
+                }
+                finally
+                {
+                    cmd.Dispose();
+                    if (isOpen == false)
+                        con.Close();
+                }
+            }
         }
 
         public bool Exist_Table_Column(string table, string column)
@@ -170,12 +194,24 @@ namespace RenvaVik.Base
 
             string SQL = "select count(*) from INFORMATION_SCHEMA.columns " + "where table_name = @table and column_name = @column";
 
-            if (con.State != ConnectionState.Open)
-                con.Open();
-            SqlCommand cmd = new SqlCommand(SQL, con);
-            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
-            cmd.Parameters.AddWithValue("@column", (object)column ?? "");
-            return ((int)cmd.ExecuteScalar()) > 0;
+            lock (QueryLock)
+            {
+                if (con.State != ConnectionState.Open)
+                    con.Open();
+                SqlCommand cmd = new SqlCommand(SQL, con);
+                cmd.Parameters.AddWithValue("@table", (object)table ?? "");
+                cmd.Parameters.AddWithValue("@column", (object)column ?? "");
+                try
+                {
+                    return ((int)cmd.ExecuteScalar()) > 0;
+                }
+                finally
+                {
+                    cmd.Dispose();
+                    if (isOpen == false)
+                        con.Close();
+                }
+            }
         }
 
         public void OpenDataBase()
@@ -194,13 +230,17 @@ namespace RenvaVik.Base
         {
             string fallBackConStr;
 
-            fallBackConStr = con.ConnectionString;
+            // SqlConStr, not con.ConnectionString, which leaves out the password once the connection has opened.
+            fallBackConStr = SqlConStr;
             try
             {
                 con.Close();
-                con.ConnectionString = "packet size=4096;user id=" + sUser + ";data source=" + sServer + ";password=" + sPassword +
-                    ";persist security info=False;initial catalog=" + DataBase;
+                string conStr = "packet size=4096;user id=" + sUser + ";data source=" + sServer + ";password=" + sPassword +
+                    ";persist security info=False;application name=" + sApplicationName + ";initial catalog=" + DataBase;
+                con.ConnectionString = conStr;
                 con.Open();
+                sDataBase = DataBase;
+                SqlConStr = conStr;
                 return true;
             }
             catch
@@ -220,10 +260,22 @@ namespace RenvaVik.Base
 #if(DEBUG)
             System.Diagnostics.Debug.WriteLine(SQL);
 #endif
-            if (con.State != ConnectionState.Open)
-                con.Open();
-            SqlCommand cmd = new SqlCommand(SQL, con);
-            return cmd.ExecuteScalar();
+            lock (QueryLock)
+            {
+                if (con.State != ConnectionState.Open)
+                    con.Open();
+                SqlCommand cmd = new SqlCommand(SQL, con);
+                try
+                {
+                    return cmd.ExecuteScalar();
+                }
+                finally
+                {
+                    cmd.Dispose();
+                    if (isOpen == false)
+                        con.Close();
+                }
+            }
         }
 
         public void ExecSQL(string SQL, ref DataTable tabela)
@@ -235,16 +287,18 @@ namespace RenvaVik.Base
         {
             if (tabela == null) tabela = new DataTable();
             tabela.Clear();
-            if (con.State != ConnectionState.Open)
-                con.Open();
-            try
+            // The lock takes in the open and the close too, so that no other thread closes the
+            // shared connection while a query runs.
+            lock (QueryLock)
             {
-                DataSet dzb;
-                SqlDataAdapter sqlComm;
-                SqlCommandBuilder builder;
-
-                lock (QueryLock)
+                if (con.State != ConnectionState.Open)
+                    con.Open();
+                try
                 {
+                    DataSet dzb;
+                    SqlDataAdapter sqlComm;
+                    SqlCommandBuilder builder;
+
                     dzb = new DataSet();
                     sqlComm = new SqlDataAdapter(SQL, con);
                     builder = new SqlCommandBuilder(sqlComm);
@@ -254,50 +308,57 @@ namespace RenvaVik.Base
                     sqlComm.Dispose();
                     builder.Dispose();
                 }
-            }
-            catch (SqlException ex)
-            {
-                if (con.State == System.Data.ConnectionState.Closed || con.State == ConnectionState.Broken)
+                catch (SqlException ex)
                 {
-                    con.Open();
-                    ExecSQL(SQL, ref tabela, TimeOut);
+                    if (con.State == System.Data.ConnectionState.Closed || con.State == ConnectionState.Broken)
+                    {
+                        // A broken connection opens only after a close; the call below opens it.
+                        con.Close();
+                        ExecSQL(SQL, ref tabela, TimeOut);
+                    }
+                    else
+                    {
+                        throw ex;
+                    }
                 }
-                else
+                finally
                 {
-                    throw ex;
+                    if (isOpen == false)
+                        con.Close();
                 }
             }
-            if (isOpen == false)
-                con.Close();
         }
 
         public void ExecSQL(string SQL, int TimeOut)
         {
-            if (con.State != ConnectionState.Open)
-                con.Open();
-            try
+            lock (QueryLock)
             {
-                SqlCommand cmd;
-
-                lock (QueryLock)
+                if (con.State != ConnectionState.Open)
+                    con.Open();
+                try
                 {
+                    SqlCommand cmd;
+
                     cmd = new SqlCommand(SQL, con);
                     cmd.CommandTimeout = TimeOut;
                     cmd.ExecuteNonQuery();
                     cmd.Dispose();
                 }
-            }
-            catch (SqlException ex)
-            {
-                if (con.State == System.Data.ConnectionState.Closed || con.State == ConnectionState.Broken)
+                catch (SqlException ex)
                 {
-                    con.Open();
-                    ExecSQL(SQL, TimeOut);
+                    if (con.State == System.Data.ConnectionState.Closed || con.State == ConnectionState.Broken)
+                    {
+                        con.Close();
+                        ExecSQL(SQL, TimeOut);
+                    }
+                    else throw ex;
                 }
-                else throw ex;
+                finally
+                {
+                    if (isOpen == false)
+                        con.Close();
+                }
             }
-            if (isOpen == false)
-                con.Close();
         }
 
         public void ExecSQL(string SQL)

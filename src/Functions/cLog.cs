@@ -51,8 +51,11 @@ namespace RenvaVik.Functions
 				{
 					DateTime dt = DateTime.Now;
 					// The prefix is yyMMdd-HHmm, for example "app.log" becomes
-					// "YYMMDD-HHMM_app.log" in the same folder.
-					fi.MoveTo(fi.DirectoryName + string.Format("\\{0:00}{1:00}{2:00}-{3:00}{4:00}_{5}", dt.Year-2000, dt.Month, dt.Day, dt.Hour, dt.Minute, fi.Name));
+					// "YYMMDD-HHMM_app.log" in the same folder. Within the minute that name is
+					// taken, the log grows on until the next minute rather than lose lines.
+					string moved = fi.DirectoryName + string.Format("\\{0:00}{1:00}{2:00}-{3:00}{4:00}_{5}", dt.Year-2000, dt.Month, dt.Day, dt.Hour, dt.Minute, fi.Name);
+					if (!File.Exists(moved))
+						fi.MoveTo(moved);
 				}
 		}
 		

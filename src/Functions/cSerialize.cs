@@ -79,6 +79,9 @@ namespace RenvaVik.Functions
 
         public void SaveToFile(string file, T klasa)
         {
+            // The object is serialized before the file is touched, so a failure leaves it as it was.
+            byte[] xml = GetXMLStream(klasa).ToArray();
+
             // An existing file is deleted and recreated, never appended to.
             if (File.Exists(file))
                 File.Delete(file);
@@ -93,7 +96,7 @@ namespace RenvaVik.Functions
             // content.Length equals the byte count because StringToByte writes one byte per char.
             w.Write(StringToByte(content), 0, content.Length);
             w.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("XML"));
-            w.Write(((System.IO.MemoryStream)GetXMLStream(klasa)).ToArray(), 0, ((System.IO.MemoryStream)GetXMLStream(klasa)).ToArray().Length);
+            w.Write(xml, 0, xml.Length);
             w.Finish();
             w.Close();
         }
@@ -107,31 +110,37 @@ namespace RenvaVik.Functions
             T retValue = default(T);
             var Zip = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(File.OpenRead(file));
             ICSharpCode.SharpZipLib.Zip.ZipEntry entry;
-            while ((entry = Zip.GetNextEntry()) != null)
+            try
             {
-                string directoryName = Path.GetDirectoryName(entry.Name);
-                // Only the name part is compared, so an entry such as sub/XML also matches.
-                string fileName = Path.GetFileName(entry.Name);
-                var fs = new System.IO.MemoryStream();
-                var data = new byte[2048];
-                int size = Zip.Read(data, 0, data.Length);
-                while (size > 0)
+                while ((entry = Zip.GetNextEntry()) != null)
                 {
-                    fs.Write(data, 0, size);
-                    size = Zip.Read(data, 0, data.Length);
-                }
-                fs.Position = 0;
-                if (fileName == "XML")
-                {
-                    XmlSerializer qxmlS = new XmlSerializer(typeof(T));
-                    XmlTextReader xtextr = new XmlTextReader(fs);
-                    xtextr.XmlResolver = null;
-                    retValue = (T)qxmlS.Deserialize(xtextr);
+                    string directoryName = Path.GetDirectoryName(entry.Name);
+                    // Only the name part is compared, so an entry such as sub/XML also matches.
+                    string fileName = Path.GetFileName(entry.Name);
+                    var fs = new System.IO.MemoryStream();
+                    var data = new byte[2048];
+                    int size = Zip.Read(data, 0, data.Length);
+                    while (size > 0)
+                    {
+                        fs.Write(data, 0, size);
+                        size = Zip.Read(data, 0, data.Length);
+                    }
+                    fs.Position = 0;
+                    if (fileName == "XML")
+                    {
+                        XmlSerializer qxmlS = new XmlSerializer(typeof(T));
+                        XmlTextReader xtextr = new XmlTextReader(fs);
+                        xtextr.XmlResolver = null;
+                        retValue = (T)qxmlS.Deserialize(xtextr);
 
-                    xtextr.Close();
+                        xtextr.Close();
+                    }
                 }
             }
-            Zip.Close();
+            finally
+            {
+                Zip.Close();
+            }
             return retValue;
         }
     }

@@ -81,13 +81,13 @@ namespace RenvaVik.Xml
 		{
 			if (section == null) throw new ArgumentNullException("section");
 			if (key == null) throw new ArgumentNullException("key");
+			if (data == null) throw new ArgumentNullException("data");
 
 			// sprawdźmy czy wartość jest pusta
 			// pusta wartość oznacza skasowanie klucza
 			if (data.ToString() == string.Empty) 
 			{ 
-				// An empty string deletes the key rather than storing it; data must not be null,
-				// because ToString is called before any check.
+				// An empty string deletes the key rather than storing it.
 				this.DeleteValueKey(section, key);
 				return;
 			}
@@ -101,8 +101,8 @@ namespace RenvaVik.Xml
 			// tworzymy tryng ze zmienionej zawartości
 			string out_string = data.ToString();
 
-			// XmlException and IOException propagate, but any other failure, such as an access
-			// error from Save, is swallowed and the change stays only in the cached document.
+			// XmlException, IOException and an access error from Save propagate; any other failure
+			// is swallowed and the change stays only in the cached document.
 			try
 			{
 
@@ -151,6 +151,7 @@ namespace RenvaVik.Xml
 			}
 			catch (XmlException ex) { throw ex; }
 			catch (IOException ex) { throw ex; }
+			catch (UnauthorizedAccessException ex) { throw ex; }
 			catch { }
 		}
 		/// <summary>
@@ -192,7 +193,8 @@ namespace RenvaVik.Xml
 			else
 			{
 				// ustaw wskaźnik strumienia
-				this.xml_stream.Seek(0, SeekOrigin.Begin);
+				if (this.xml_stream.CanSeek)
+					this.xml_stream.Seek(0, SeekOrigin.Begin);
 
 				// Without the rewind, a stream left at its end would load as empty and Load would
 				// throw.
@@ -257,8 +259,7 @@ namespace RenvaVik.Xml
 				this.SciezkaSekcji(section), 
 				this.SciezkaWartosci(key));
 
-			// Every exception is swallowed here, including XmlException from a malformed document,
-			// unlike GetData.
+			// As in SetValue, XmlException, IOException and an access error from Save propagate.
 			try
 			{
 				// odczytujemy dokument i wyszukujemy potrzebnego elementu
@@ -277,6 +278,9 @@ namespace RenvaVik.Xml
 				// zapisz plik
 				this.WriteXML();
 			}
+			catch (XmlException ex) { throw ex; }
+			catch (IOException ex) { throw ex; }
+			catch (UnauthorizedAccessException ex) { throw ex; }
 			catch { }
 		}
 		/// <summary>
@@ -309,6 +313,9 @@ namespace RenvaVik.Xml
 				// zapisz plik
 				this.WriteXML();
 			}
+			catch (XmlException ex) { throw ex; }
+			catch (IOException ex) { throw ex; }
+			catch (UnauthorizedAccessException ex) { throw ex; }
 			catch { }
 		}
 
@@ -341,7 +348,8 @@ namespace RenvaVik.Xml
 			if (this.plik_xml == string.Empty )
 				if (this.xml_stream != null)
 					// sprawdzmy czy strumień xml ma cos wspólnego z pusta zawartością
-					if (this.xml_stream.Length ==0)
+					// A stream that cannot seek has no Length, and is loaded as it is.
+					if (this.xml_stream.CanSeek && this.xml_stream.Length ==0)
 						utworz_pusty_plik_xml = true;
 			
 
@@ -363,7 +371,9 @@ namespace RenvaVik.Xml
 				// With no resolver, loading never fetches external DTDs or entities.
 				this.dokument_xml.XmlResolver = null;
 
-				this.LoadXML();
+				// A document that fails to load is not kept, so the next access loads it again.
+				try { this.LoadXML(); }
+				catch { this.dokument_xml = null; throw; }
 
 				return this.dokument_xml;
 			}

@@ -23,6 +23,7 @@ namespace RenvaVik.Tests
             {
                 Assert.True(db.IsAlive());
                 Assert.True(db.IsAlive(out text));
+                Assert.True(db.IsAlive(out text));
             }
             using (MsSQL db = Connect(password: "złe"))
             {
@@ -71,6 +72,39 @@ namespace RenvaVik.Tests
                     Assert.Equal(3, (int)clone.ExecSQLScalar("SELECT count(*) FROM osoby"));
                 }
             }
+            using (MsSQL db = new MsSQL("Server=" + Server + ";Database=master;User ID=sa;Password=Renvavik.1"))
+            using (MsSQL clone = (MsSQL)db.Clone())
+                Assert.Equal(3, (int)clone.ExecSQLScalar("SELECT count(*) FROM osoby"));
+        }
+
+        [Fact]
+        public void MsSQLRunsQueriesFromTwoThreadsOnOneInstance()
+        {
+            using (MsSQL db = Connect())
+            {
+                System.Exception error = null;
+                System.Threading.ThreadStart queries = delegate
+                {
+                    try
+                    {
+                        for (int i = 0; i < 100; i++)
+                        {
+                            DataTable table = null;
+                            db.ExecSQL("SELECT name FROM master..sysdatabases", ref table);
+                        }
+                    }
+                    catch (System.Exception ex)
+                    {
+                        error = ex;
+                    }
+                };
+                System.Threading.Thread other = new System.Threading.Thread(queries);
+                other.Start();
+                queries();
+                other.Join();
+                Assert.Null(error);
+                Assert.Equal(ConnectionState.Closed, db.StanPolaczenia());
+            }
         }
 
         [Fact]
@@ -86,6 +120,7 @@ namespace RenvaVik.Tests
                 Assert.True(db.ChangeDataBase("druga"));
                 Assert.Equal("druga", db.con.Database);
                 Assert.False(db.ChangeDataBase("brak"));
+                Assert.False(db.Exist_Table("brak"));
                 Assert.True(db.ChangeDataBase("master"));
                 Assert.Equal("master", db.con.Database);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.IO.Compression;
 using RenvaVik.Xml;
 using Xunit;
 
@@ -49,6 +50,28 @@ namespace RenvaVik.Tests
 
             Assert.Equal("db", new XmlConfig(stream).GetValue("Baza", "Serwer", ""));
             Assert.Throws<IOException>(() => new XmlConfig(new MemoryStream(new byte[0], false)).SetValue("a", "b", "c"));
+
+            MemoryStream packed = new MemoryStream();
+            using (GZipStream zip = new GZipStream(packed, CompressionMode.Compress, true))
+                stream.WriteTo(zip);
+            packed.Position = 0;
+            Assert.Equal("db", new XmlConfig(new GZipStream(packed, CompressionMode.Decompress)).GetValue("Baza", "Serwer", ""));
+        }
+
+        [Fact]
+        public void XmlConfigTellsOfAFileItCannotReadOrSave()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<conf><section name=\"a\">");
+            XmlConfig config = new XmlConfig(file);
+            Assert.Throws<System.Xml.XmlException>(() => config.GetValue("a", "b", ""));
+            Assert.Throws<System.Xml.XmlException>(() => config.SetValue("a", "b", "c"));
+
+            File.WriteAllText(file, "<conf><section name=\"a\"><value key=\"b\">zapisane</value></section></conf>");
+            Assert.Equal("zapisane", config.GetValue("a", "b", ""));
+
+            Directory.CreateDirectory(file + ".d");
+            Assert.Throws<UnauthorizedAccessException>(() => new XmlConfig(file + ".d").SetValue("a", "b", "c"));
         }
 
         [Fact]
