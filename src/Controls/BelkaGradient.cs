@@ -140,6 +140,9 @@ namespace RenvaVik.Controls
                 aa.Transform(myMatrix2);
                 Brush b = new SolidBrush(this.ForeColor);
                 e.Graphics.FillPath(b, aa);
+                b.Dispose();
+                myMatrix2.Dispose();
+                aa.Dispose();
             }
             else
             {
@@ -149,9 +152,13 @@ namespace RenvaVik.Controls
                 // (BG_HorAlign) the vertical one.
                 sf.Alignment = _opcje._sa1;
                 sf.LineAlignment = _opcje._sa2;
-                e.Graphics.DrawString(_opcje.TXT, this.Font, new SolidBrush(this.ForeColor), new RectangleF(0, 0, width, height), sf);
+                Brush b = new SolidBrush(this.ForeColor);
+                e.Graphics.DrawString(_opcje.TXT, this.Font, b, new RectangleF(0, 0, width, height), sf);
                 e.Graphics.Transform.RotateAt(45, new PointF(0, 0));
+                b.Dispose();
+                sf.Dispose();
             }
+            br.Dispose();
         }
 
         #region properties

@@ -20,6 +20,7 @@ namespace RenvaVik.Controls
             if (disposing && (components != null))
             {
                 components.Dispose();
+                tm.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -85,6 +86,7 @@ namespace RenvaVik.Controls
 
             pth.AddEllipse((_gruboscRamki / 2) - 1, (_gruboscRamki / 2) - 1, this.Width - ((_gruboscRamki / 2) * 2) + 1, this.Height - ((_gruboscRamki / 2) * 2) + 1);
             Region reg = new Region(pth);
+            pth.Dispose();
             return reg;
         }
 
@@ -109,6 +111,7 @@ namespace RenvaVik.Controls
             set
             {
                 _region = value;
+                if (!_region) this.Region = null;
                 Dioda_Resize(null, null);
             }
         }
@@ -149,7 +152,7 @@ namespace RenvaVik.Controls
             }
         }
 
-        [DefaultValue(10)]
+        [DefaultValue(100)]
         [Category("Stany")]
         [Description("Określa czas w ms zmiany stanu")]
         [Browsable(true)]
@@ -211,7 +214,7 @@ namespace RenvaVik.Controls
             }
         }
 
-        [DefaultValue(10)]
+        [DefaultValue(8f)]
         [Description("Określa ilość zmian koloru z ON na OFF i odwrotnie")]
         [Category("Stany")]
         [Browsable(true)]
@@ -271,13 +274,13 @@ namespace RenvaVik.Controls
 
             e.Graphics.FillRectangle(pb, 0, 0, this.Width, this.Height);
 
-            Pen pen = new Pen(new SolidBrush(_kolorRamki), _gruboscRamki);
+            Pen pen = new Pen(_kolorRamki, _gruboscRamki);
             e.Graphics.DrawEllipse(pen, _gruboscRamki / 2, _gruboscRamki / 2,
                 this.Width - (_gruboscRamki / 2) * 2 - 1, this.Height - (_gruboscRamki / 2) * 2 - 1);
 
             pb.Dispose();
             pen.Dispose();
-            e.Dispose();
+            pth.Dispose();
         }
         #endregion
     }

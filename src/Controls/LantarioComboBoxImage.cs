@@ -53,6 +53,7 @@ namespace RenvaVik.Controls
 					font = (item.Mark ?
 						new Font(e.Font, FontStyle.Bold) : e.Font);
 
+					SolidBrush brush = new SolidBrush(color);
 
 					// The item's own Image wins over ImageIndex, and its text is offset by that
 					// image's width.
@@ -63,7 +64,7 @@ namespace RenvaVik.Controls
 
 
 						e.Graphics.DrawString(item.Text, font,
-							new SolidBrush(color),
+							brush,
 							e.Bounds.Left + item.image.Width, e.Bounds.Top);
 					}
 					else if (item.ImageIndex != -1 && item.ImageIndex < this.ImageList.Images.Count)
@@ -71,7 +72,7 @@ namespace RenvaVik.Controls
 						this.ImageList.Draw(e.Graphics, e.Bounds.Left, e.Bounds.Top, item.ImageIndex);
 
 						e.Graphics.DrawString(item.Text, font,
-							new SolidBrush(color),
+							brush,
 							e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
 					}
 					else
@@ -79,22 +80,29 @@ namespace RenvaVik.Controls
 						// With no usable image the text is still indented by the ImageList size,
 						// so it lines up with rows that have images.
 						e.Graphics.DrawString(item.Text, font,
-						new SolidBrush(color),
+						brush,
 						e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
 					}
+
+					brush.Dispose();
+					if (item.Mark) font.Dispose();
 				}
 				else
 				{
+					SolidBrush brush = new SolidBrush(e.ForeColor);
 					e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font,
-						new SolidBrush(e.ForeColor),
+						brush,
 						e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
+					brush.Dispose();
 				}
 			}
 			else
 			{
+				SolidBrush brush = new SolidBrush(e.ForeColor);
 				e.Graphics.DrawString(this.Text, e.Font,
-					new SolidBrush(e.ForeColor),
+					brush,
 					e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
+				brush.Dispose();
 			}
 
 			base.OnDrawItem(e);

@@ -58,7 +58,8 @@ namespace RenvaVik.Controls
 			if (ColumnAuto >= 0 && ColumnAuto < base.Columns.Count)
 			{
 				int width = 0;
-				Graphics graphics = Graphics.FromImage(new Bitmap(1, 1));
+				Bitmap bitmap = new Bitmap(1, 1);
+				Graphics graphics = Graphics.FromImage(bitmap);
 				// Widths start at the header text widths, so no column gets narrower than its
 				// caption.
 				float[] widths = new float[base.Columns.Count];
@@ -106,12 +107,14 @@ namespace RenvaVik.Controls
 				if (ColumnAuto >= 0)
 				{
 					// Example: a 600 px control, 400 px in the other columns and a 17 px scroll
-					// bar give 600 - 400 - 17 - 5 = 178 px. The result is never below 50, even if
-					// the columns then overflow.
-					width = base.Width - width - vPanelScrollBar.Width - 5;
+					// bar give 600 - 400 - 17 - 5 = 178 px; a hidden scroll bar takes nothing. The
+					// result is never below 50, even if the columns then overflow.
+					width = base.Width - width - (vPanelScrollBar.Visible ? vPanelScrollBar.Width : 0) - 5;
 					if (width < 50) width = 50;
 					base.Columns[ColumnAuto].Width = width;
 				}
+				graphics.Dispose();
+				bitmap.Dispose();
 			}
 		}
 
@@ -127,12 +130,19 @@ namespace RenvaVik.Controls
 				format.Alignment = StringAlignment.Center;
 				format.LineAlignment = StringAlignment.Center;
 
-				e.Graphics.FillRectangle(new SolidBrush(this.BackColor),
+				SolidBrush background = new SolidBrush(this.BackColor);
+				SolidBrush text = new SolidBrush(_NoDataFontColor);
+
+				e.Graphics.FillRectangle(background,
 					new Rectangle(0, 2 + base.HeaderHeight, base.Width, base.Height - base.HeaderHeight - 2));
 
 				e.Graphics.DrawString(_NoDataText, _NoDataFont,
-					new SolidBrush(_NoDataFontColor),
+					text,
 					new RectangleF(0f, 0f, (float)base.Width, (float)base.Height), format);
+
+				background.Dispose();
+				text.Dispose();
+				format.Dispose();
 			}
 		}
 

@@ -64,9 +64,10 @@ namespace RenvaVik.Exceptions
 		}
 		
         /// <summary>
-        /// Replaces only the listed characters with %XX, using the byte given for each, and copies
-        /// every other character unchanged. For example "a b&amp;c" becomes "a%20b%26c". A null
-        /// argument throws at ToCharArray.
+        /// Replaces the listed characters with %XX, using the byte given for each, and any other
+        /// non-ASCII one with its windows-1250 byte; every other character is copied unchanged, '%'
+        /// too, so a second pass changes nothing. For example "a b&amp;c" becomes "a%20b%26c". A
+        /// null argument throws at ToCharArray.
         /// </summary>
         public static string Konwersja(string p)
         {
@@ -96,6 +97,9 @@ namespace RenvaVik.Exceptions
                         break;
                     case '#':
                         S += DajKod(35);
+                        break;
+                    case '+':
+                        S += DajKod(43);
                         break;
 
                     case 'Ę': 
@@ -162,7 +166,8 @@ namespace RenvaVik.Exceptions
                         S += DajKod(241);
                         break;
                     default:
-                        S += Znak;
+                        if (Znak > 127) S += DajKod(System.Text.Encoding.GetEncoding(1250).GetBytes(Znak.ToString())[0]);
+                        else S += Znak;
                         break;
                 }
             }

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using GlacialComponents.Controls;
 using RenvaVik.Controls;
@@ -68,6 +67,11 @@ namespace RenvaVik.Tests
                 led.DiodeState = true;
                 Pump(500);
                 Assert.True(Draw(led).GetPixel(20, 34).R > 180);
+
+                led.DiodeRegion = true;
+                Assert.NotNull(led.Region);
+                led.DiodeRegion = false;
+                Assert.Null(led.Region);
             }
         }
 
@@ -129,16 +133,11 @@ namespace RenvaVik.Tests
             int nameWidth = list.Columns[1].Width;
             Assert.True(nameWidth > TextRenderer.MeasureText("Bardzo długa nazwa", list.Font).Width);
             Assert.True(list.Columns[2].Width >= 26);
-            Assert.Equal(400 - nameWidth - list.Columns[2].Width - GetScrollBarWidth(list) - 5, list.Columns[0].Width);
+            Assert.Equal(400 - nameWidth - list.Columns[2].Width - 5, list.Columns[0].Width);
             Assert.True(Ink(Draw(list), list.NoDataFontColor).Width < 5);
 
             list.Width = 100;
             Assert.Equal(50, list.Columns[0].Width);
-        }
-
-        private static int GetScrollBarWidth(Control list)
-        {
-            return list.Controls.OfType<VScrollBar>().Single().Width;
         }
     }
 }

@@ -115,7 +115,7 @@ namespace RenvaVik.Tests
         {
             Assert.Equal("a%20b%26c%23d%3Ce%3Ef%22g%60h%0D%0A", formException.Konwersja("a b&c#d<e>f\"g`h\r\n"));
             Assert.Equal("%A5%B9%C6%E6%CA%EA%A3%B3%D1%F1%D3%F3%8C%9C%8F%9F%AF%BF", formException.Konwersja("ĄąĆćĘęŁłŃńÓóŚśŹźŻż"));
-            Assert.Equal("x+y=z%25?", formException.Konwersja("x+y=z%25?"));
+            Assert.Equal("x%2By=z%25?", formException.Konwersja("x+y=z%25?"));
         }
     }
 }

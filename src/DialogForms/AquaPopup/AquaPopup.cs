@@ -18,19 +18,24 @@ namespace RenvaVik.DialogForms.AquaPopup
 
         void tm_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            for (int i = 0; i < Popup.lista.Count; i++)
+            // The list is locked as in cPopupList, so a popup added on the UI thread meanwhile
+            // waits for the tick to end.
+            lock (Popup.lista)
             {
-                Popup.lista[i].Time--;
-                // Time counts whole ticks, so a popup starting at 10 is removed on the 11th tick,
-                // when it reaches -1.
-                if (Popup.lista[i].Time < 0)
+                for (int i = 0; i < Popup.lista.Count; i++)
                 {
-                    Popup.Remove(Popup.lista[i]);
-                    // Steps back because Remove shifts the later items down one place.
-                    i--;
+                    Popup.lista[i].Time--;
+                    // Time counts whole ticks, so a popup starting at 10 is removed on the 11th tick,
+                    // when it reaches -1.
+                    if (Popup.lista[i].Time < 0)
+                    {
+                        Popup.Remove(Popup.lista[i]);
+                        // Steps back because Remove shifts the later items down one place.
+                        i--;
+                    }
                 }
+                Popup.Refresh();
             }
-            Popup.Refresh();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -12,13 +13,19 @@ namespace RenvaVik.DialogForms.AquaPopup
 
         public void Add(cPopup popup)
         {
-            lista.Add(popup);
-            
+            lock (lista)
+                lista.Add(popup);
+            // With its handle made on the caller's thread, the timer can queue Show on that thread.
+            if (!popup.popupForm.IsHandleCreated)
+            {
+                IntPtr handle = popup.popupForm.Handle;
+            }
         }
 
         public void Remove(cPopup popup)
         {
-            lista.Remove(popup);
+            lock (lista)
+                lista.Remove(popup);
             // A popup that leaves the list leaves the screen too, closed on its form's own thread.
             if (popup.popupForm.InvokeRequired)
                 popup.popupForm.BeginInvoke((EmptyDelegate)(delegate(Form f) { f.Close(); }), popup.popupForm);
@@ -34,24 +41,30 @@ namespace RenvaVik.DialogForms.AquaPopup
             // Popups stack upward from the bottom of the primary working area, right-aligned, with
             // list index 0 lowest.
             int yy = Screen.PrimaryScreen.WorkingArea.Height;
-            for (int i = 0; i < lista.Count; i++)
+            lock (lista)
             {
-
-                lista[i].popupForm.Location
-                = new System.Drawing.Point(Screen.PrimaryScreen.WorkingArea.Width - lista[i].popupForm.Width, yy - lista[i].popupForm.Height);
-                // Popups are separated by a 15-pixel gap. For example, with a height of 1040 and
-                // 100-pixel popups, the first sits at y 940 and the second at 825.
-                yy -= lista[i].popupForm.Height + 15;
-
-                // Show is queued on the form's own thread, and only when called from another
-                // thread, as the timer does.
-                if (lista[i].popupForm.InvokeRequired)
+                for (int i = 0; i < lista.Count; i++)
                 {
-                    lista[i].popupForm.BeginInvoke((EmptyDelegate)(delegate(Form f)
+
+                    System.Drawing.Point location
+                    = new System.Drawing.Point(Screen.PrimaryScreen.WorkingArea.Width - lista[i].popupForm.Width, yy - lista[i].popupForm.Height);
+                    // Popups are separated by a 15-pixel gap. For example, with a height of 1040 and
+                    // 100-pixel popups, the first sits at y 940 and the second at 825.
+                    yy -= lista[i].popupForm.Height + 15;
+
+                    // The move and Show are queued on the form's own thread when called from another
+                    // thread, as the timer does.
+                    if (lista[i].popupForm.InvokeRequired)
                     {
-                        f.Show();
-                    })
-                    , lista[i].popupForm);
+                        lista[i].popupForm.BeginInvoke((EmptyDelegate)(delegate(Form f)
+                        {
+                            f.Location = location;
+                            f.Show();
+                        })
+                        , lista[i].popupForm);
+                    }
+                    else
+                        lista[i].popupForm.Location = location;
                 }
             }
         }
