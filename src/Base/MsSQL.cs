@@ -170,23 +170,9 @@ namespace RenvaVik.Base
         {
             string SQL = "select count(*) from INFORMATION_SCHEMA.tables where table_name = @table";
 
-            lock (QueryLock)
-            {
-                if (con.State != ConnectionState.Open)
-                    con.Open();
-                SqlCommand cmd = new SqlCommand(SQL, con);
-                cmd.Parameters.AddWithValue("@table", (object)table ?? "");
-                try
-                {
-                    return ((int)cmd.ExecuteScalar()) > 0;
-                }
-                finally
-                {
-                    cmd.Dispose();
-                    if (isOpen == false)
-                        con.Close();
-                }
-            }
+            SqlCommand cmd = new SqlCommand(SQL, con);
+            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
+            return ((int)ExecCommandScalar(cmd)) > 0;
         }
 
         public bool Exist_Table_Column(string table, string column)
@@ -194,24 +180,10 @@ namespace RenvaVik.Base
 
             string SQL = "select count(*) from INFORMATION_SCHEMA.columns " + "where table_name = @table and column_name = @column";
 
-            lock (QueryLock)
-            {
-                if (con.State != ConnectionState.Open)
-                    con.Open();
-                SqlCommand cmd = new SqlCommand(SQL, con);
-                cmd.Parameters.AddWithValue("@table", (object)table ?? "");
-                cmd.Parameters.AddWithValue("@column", (object)column ?? "");
-                try
-                {
-                    return ((int)cmd.ExecuteScalar()) > 0;
-                }
-                finally
-                {
-                    cmd.Dispose();
-                    if (isOpen == false)
-                        con.Close();
-                }
-            }
+            SqlCommand cmd = new SqlCommand(SQL, con);
+            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
+            cmd.Parameters.AddWithValue("@column", (object)column ?? "");
+            return ((int)ExecCommandScalar(cmd)) > 0;
         }
 
         public void OpenDataBase()
@@ -260,11 +232,19 @@ namespace RenvaVik.Base
 #if(DEBUG)
             System.Diagnostics.Debug.WriteLine(SQL);
 #endif
+            return ExecCommandScalar(new SqlCommand(SQL, con));
+        }
+
+        /// <summary>
+        /// Runs the command under the query lock, opening the connection as needed and closing it
+        /// afterwards unless OpenDataBase keeps it open; the command is disposed.
+        /// </summary>
+        private object ExecCommandScalar(SqlCommand cmd)
+        {
             lock (QueryLock)
             {
                 if (con.State != ConnectionState.Open)
                     con.Open();
-                SqlCommand cmd = new SqlCommand(SQL, con);
                 try
                 {
                     return cmd.ExecuteScalar();

@@ -16,10 +16,7 @@ namespace RenvaVik.DialogForms.AquaPopup
             lock (lista)
                 lista.Add(popup);
             // With its handle made on the caller's thread, the timer can queue Show on that thread.
-            if (!popup.popupForm.IsHandleCreated)
-            {
-                IntPtr handle = popup.popupForm.Handle;
-            }
+            IntPtr handle = popup.popupForm.Handle;
         }
 
         public void Remove(cPopup popup)
