@@ -359,7 +359,7 @@ namespace RenvaVik.Xml
 			if (utworz_pusty_plik_xml) { 
 				// The empty document exists only in memory; nothing is written until a later
 				// WriteXML, so GetData on a missing file never creates it.
-				this.InternalCrteateEmptyXmlFile();
+				this.InternalCreateEmptyXmlFile();
 				return this.dokument_xml;
 			}
 			// nazwa istnieje i/lub istnieje strumień do danych
@@ -382,7 +382,7 @@ namespace RenvaVik.Xml
 		/// <summary>
 		/// Tworzy xml do pamięci
 		/// </summary>
-		private void InternalCrteateEmptyXmlFile()
+		private void InternalCreateEmptyXmlFile()
 		{
 			
 			// tworzymy dokument i zapisujemy go do pamięci
