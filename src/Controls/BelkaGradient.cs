@@ -28,8 +28,8 @@ namespace RenvaVik.Controls
             public Color _kolor1;
             public Color _kolor2;
             public string TXT;
-            public StringAlignment _sa1;
-            public StringAlignment _sa2;
+            public StringAlignment _vertAlign;
+            public StringAlignment _horAlign;
             public bool _Pionowy;
             public LinearGradientMode _Gradient;
         }
@@ -77,8 +77,8 @@ namespace RenvaVik.Controls
             // The default caption is the control Name, so this must run after InitializeComponent
             // has set it.
             _opcje.TXT = this.Name.ToString();
-            _opcje._sa1 = StringAlignment.Center;
-            _opcje._sa2 = StringAlignment.Center;
+            _opcje._vertAlign = StringAlignment.Center;
+            _opcje._horAlign = StringAlignment.Center;
             _opcje._Gradient = LinearGradientMode.Horizontal;
             _opcje._Pionowy = false;
             
@@ -107,51 +107,51 @@ namespace RenvaVik.Controls
 
             if (_opcje._Pionowy)
             {
-                GraphicsPath aa = new GraphicsPath();
+                GraphicsPath path = new GraphicsPath();
 
                 int w = (int)(e.Graphics.MeasureString(_opcje.TXT, this.Font).Width * 0.75);
                 int h = (int)(e.Graphics.MeasureString(_opcje.TXT, this.Font).Height * 0.75);
 
-                aa.AddString(_opcje.TXT
+                path.AddString(_opcje.TXT
                  , this.Font.FontFamily
                   , (int)this.Font.Style
                    , this.Font.Size
                     , new Point(0, 0)
                      , StringFormat.GenericDefault);
-                Matrix myMatrix2 = new Matrix();
+                Matrix matrix = new Matrix();
                 int x = 0;
                 int y = 0;
                 // After the -90 degree turn the caption runs upward from y. Near puts its start on
-                // the bottom edge, Center centres its length w, and Far ends it at the top. _sa1
-                // picks the position along the bar here, and _sa2 picks it across.
-                if (_opcje._sa1 == StringAlignment.Near) y = this.Height;
+                // the bottom edge, Center centres its length w, and Far ends it at the top.
+                // _vertAlign picks the position along the bar here, and _horAlign picks it across.
+                if (_opcje._vertAlign == StringAlignment.Near) y = this.Height;
                 // For example, a measured size of 100 x 20 gives w = 75 and h = 15. With Height
                 // 200 this makes y = 100 + 37 = 137.
-                if (_opcje._sa1 == StringAlignment.Center) y = this.Height / 2 + w / 2;
-                if (_opcje._sa1 == StringAlignment.Far) y = w;
-                if (_opcje._sa2 == StringAlignment.Near) x = 0;
+                if (_opcje._vertAlign == StringAlignment.Center) y = this.Height / 2 + w / 2;
+                if (_opcje._vertAlign == StringAlignment.Far) y = w;
+                if (_opcje._horAlign == StringAlignment.Near) x = 0;
                 // With Width 40 and h 15, this gives x = 20 - 7 = 13.
-                if (_opcje._sa2 == StringAlignment.Center) x = this.Width / 2 - h / 2;
-                if (_opcje._sa2 == StringAlignment.Far) x = this.Width - h;
+                if (_opcje._horAlign == StringAlignment.Center) x = this.Width / 2 - h / 2;
+                if (_opcje._horAlign == StringAlignment.Far) x = this.Width - h;
                 // Matrix calls prepend by default, so each point is first rotated about the origin
                 // and then moved to (x, y). Swapping the two calls would rotate the offset too.
-                myMatrix2.Translate(x, y);
-                myMatrix2.RotateAt(-90, new Point(0, 0));
-                aa.Transform(myMatrix2);
+                matrix.Translate(x, y);
+                matrix.RotateAt(-90, new Point(0, 0));
+                path.Transform(matrix);
                 Brush b = new SolidBrush(this.ForeColor);
-                e.Graphics.FillPath(b, aa);
+                e.Graphics.FillPath(b, path);
                 b.Dispose();
-                myMatrix2.Dispose();
-                aa.Dispose();
+                matrix.Dispose();
+                path.Dispose();
             }
             else
             {
                 e.Graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
                 StringFormat sf = new StringFormat();
-                // In this branch _sa1 (BG_VertAlign) sets the horizontal placement and _sa2
-                // (BG_HorAlign) the vertical one.
-                sf.Alignment = _opcje._sa1;
-                sf.LineAlignment = _opcje._sa2;
+                // In this branch _vertAlign (BG_VertAlign) sets the horizontal placement and
+                // _horAlign (BG_HorAlign) the vertical one.
+                sf.Alignment = _opcje._vertAlign;
+                sf.LineAlignment = _opcje._horAlign;
                 Brush b = new SolidBrush(this.ForeColor);
                 e.Graphics.DrawString(_opcje.TXT, this.Font, b, new RectangleF(0, 0, width, height), sf);
                 e.Graphics.Transform.RotateAt(45, new PointF(0, 0));
@@ -218,24 +218,24 @@ namespace RenvaVik.Controls
         {
             set
             {
-                _opcje._sa1 = value;
+                _opcje._vertAlign = value;
                 this.Refresh();
             }
             get
             {
-                return _opcje._sa1;
+                return _opcje._vertAlign;
             }
         }
         public StringAlignment BG_HorAlign
         {
             set
             {
-                _opcje._sa2 = value;
+                _opcje._horAlign = value;
                 this.Refresh();
             }
             get
             {
-                return _opcje._sa2;
+                return _opcje._horAlign;
             }
         }
         public bool BG_Vertical
