@@ -13,7 +13,7 @@ namespace RenvaVik.Controls
 	/// </summary>
 	public class LantarioGlacialList : GlacialList
 	{
-		private const string DEFAULT_FONT_TIMES = "Verdana; 8pt; style=Bold";
+		private const string DEFAULT_NO_DATA_FONT = "Verdana; 8pt; style=Bold";
 
 		private string _NoDataText;
 		private int ColumnAuto = -1;
@@ -138,7 +138,7 @@ namespace RenvaVik.Controls
 
 				e.Graphics.DrawString(_NoDataText, _NoDataFont,
 					text,
-					new RectangleF(0f, 0f, (float)base.Width, (float)base.Height), format);
+					new RectangleF(0f, 0f, base.Width, base.Height), format);
 
 				background.Dispose();
 				text.Dispose();
@@ -157,7 +157,7 @@ namespace RenvaVik.Controls
 		}
 
 		[Browsable(true)]
-		[DefaultValue(typeof(Font), "Verdana; 8pt; style=Bold")]
+		[DefaultValue(typeof(Font), DEFAULT_NO_DATA_FONT)]
 		[Description("Czcionka tekstu")]
 		[Category("Options")]
 		public Font NoDataFont
