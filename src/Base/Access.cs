@@ -28,9 +28,9 @@ namespace RenvaVik.Base
 				tabela.Clear();
 				con.Open();
 
-				OleDbDataAdapter wynik = new OleDbDataAdapter(SQL, con);
+				OleDbDataAdapter adapter = new OleDbDataAdapter(SQL, con);
 				DataSet dataSet = new DataSet("baza");
-				wynik.Fill(dataSet, "wynik");
+				adapter.Fill(dataSet, "wynik");
 
 				tabela = dataSet.Tables["wynik"];
 				con.Close();
@@ -52,15 +52,15 @@ namespace RenvaVik.Base
 			try
 			{
 				con.Open();
-				OleDbCommand dataSet = new OleDbCommand(SQL, con);
+				OleDbCommand command = new OleDbCommand(SQL, con);
 
 
-				dataSet.ExecuteNonQuery();
+				command.ExecuteNonQuery();
 
 
 				con.Close();
 
-				dataSet.Dispose();
+				command.Dispose();
 
 				return true;
 			}
