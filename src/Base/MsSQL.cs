@@ -142,11 +142,11 @@ namespace RenvaVik.Base
                 Tabela.Clear();
                 sqlCon.ConnectionString = "packet size=4096;user id=" + Login + ";application name=wiz;data source=" + Serwer + ";password=" + Pass + ";persist security info=False;initial catalog=master";
                 sqlCon.Open();
-                SqlDataAdapter sqlComm = new SqlDataAdapter("SELECT * FROM master..sysdatabases", sqlCon);
-                DataSet dzb = new DataSet();
-                sqlComm.Fill(dzb, "tabelka");
-                Tabela = dzb.Tables["tabelka"];
-                sqlComm.Dispose();
+                SqlDataAdapter adapter = new SqlDataAdapter("SELECT * FROM master..sysdatabases", sqlCon);
+                DataSet dataSet = new DataSet();
+                adapter.Fill(dataSet, "tabelka");
+                Tabela = dataSet.Tables["tabelka"];
+                adapter.Dispose();
 
                 string[] Wynik = new string[Tabela.Rows.Count];
                 for (int i = 0; i < Tabela.Rows.Count; i++)
@@ -171,7 +171,7 @@ namespace RenvaVik.Base
             string SQL = "select count(*) from INFORMATION_SCHEMA.tables where table_name = @table";
 
             SqlCommand cmd = new SqlCommand(SQL, con);
-            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
+            cmd.Parameters.AddWithValue("@table", table ?? "");
             return ((int)ExecCommandScalar(cmd)) > 0;
         }
 
@@ -181,8 +181,8 @@ namespace RenvaVik.Base
             string SQL = "select count(*) from INFORMATION_SCHEMA.columns " + "where table_name = @table and column_name = @column";
 
             SqlCommand cmd = new SqlCommand(SQL, con);
-            cmd.Parameters.AddWithValue("@table", (object)table ?? "");
-            cmd.Parameters.AddWithValue("@column", (object)column ?? "");
+            cmd.Parameters.AddWithValue("@table", table ?? "");
+            cmd.Parameters.AddWithValue("@column", column ?? "");
             return ((int)ExecCommandScalar(cmd)) > 0;
         }
 
@@ -275,17 +275,17 @@ namespace RenvaVik.Base
                     con.Open();
                 try
                 {
-                    DataSet dzb;
-                    SqlDataAdapter sqlComm;
+                    DataSet dataSet;
+                    SqlDataAdapter adapter;
                     SqlCommandBuilder builder;
 
-                    dzb = new DataSet();
-                    sqlComm = new SqlDataAdapter(SQL, con);
-                    builder = new SqlCommandBuilder(sqlComm);
-                    sqlComm.SelectCommand.CommandTimeout = TimeOut;
-                    sqlComm.Fill(dzb, "table");
-                    tabela = dzb.Tables[0];
-                    sqlComm.Dispose();
+                    dataSet = new DataSet();
+                    adapter = new SqlDataAdapter(SQL, con);
+                    builder = new SqlCommandBuilder(adapter);
+                    adapter.SelectCommand.CommandTimeout = TimeOut;
+                    adapter.Fill(dataSet, "table");
+                    tabela = dataSet.Tables[0];
+                    adapter.Dispose();
                     builder.Dispose();
                 }
                 catch (SqlException ex)
@@ -348,16 +348,16 @@ namespace RenvaVik.Base
 
         public string DefaultDataDirectory()
         {
-            MsSQL con = new MsSQL(sServer, "master", sUser, sPassword);
-            string s = (string)con.ExecSQLScalar("SELECT filename FROM sysaltfiles WHERE name = 'master'");
+            MsSQL master = new MsSQL(sServer, "master", sUser, sPassword);
+            string s = (string)master.ExecSQLScalar("SELECT filename FROM sysaltfiles WHERE name = 'master'");
             return s.Substring(0, s.LastIndexOf('\\') + 1);
         }
 
         public string DataDirectoryFromArch(string Plik, string Baza)
         {
-            MsSQL con = new MsSQL(sServer, "master", sUser, sPassword);
+            MsSQL master = new MsSQL(sServer, "master", sUser, sPassword);
             DataTable dt = new DataTable();
-            con.ExecSQL("RESTORE FILELISTONLY FROM disk = '" + (Plik ?? "").Replace("'", "''") + "'", ref dt);
+            master.ExecSQL("RESTORE FILELISTONLY FROM disk = '" + (Plik ?? "").Replace("'", "''") + "'", ref dt);
             string s = dt.Select("LogicalName = '" + (Baza ?? "").Replace("'", "''") + "'")[0]["PhysicalName"].ToString();
             return s.Substring(0, s.LastIndexOf('\\') + 1);
         }
