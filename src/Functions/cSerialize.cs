@@ -15,8 +15,8 @@ namespace RenvaVik.Functions
         public string GetXMLString(T klasa)
         {
             MemoryStream stream = new MemoryStream();
-            XmlSerializer qxmlS = new XmlSerializer(typeof(T));
-            qxmlS.Serialize(stream, klasa);
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
+            serializer.Serialize(stream, klasa);
 
             string data = "";
             byte[] b = stream.ToArray();
@@ -32,8 +32,8 @@ namespace RenvaVik.Functions
         public MemoryStream GetXMLStream(T klasa)
         {
             MemoryStream stream = new MemoryStream();
-            XmlSerializer qxmlS = new XmlSerializer(typeof(T));
-            qxmlS.Serialize(stream, klasa);
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
+            serializer.Serialize(stream, klasa);
             // The stream is rewound so the caller reads the XML from the start.
             stream.Position = 0;
             return stream;
@@ -48,17 +48,17 @@ namespace RenvaVik.Functions
 
             MemoryStream stream = new MemoryStream(d);
 
-            XmlSerializer qxmlS = new XmlSerializer(typeof(T));
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
             XmlTextReader xtextr = new XmlTextReader(stream);
             // With no resolver, DTDs or external entities named in the input are not fetched.
             xtextr.XmlResolver = null;
 
-            T retHH = (T)qxmlS.Deserialize(xtextr);
+            T retValue = (T)serializer.Deserialize(xtextr);
 
 
             xtextr.Close();
 
-            return retHH;
+            return retValue;
 
         }
 
@@ -114,7 +114,6 @@ namespace RenvaVik.Functions
             {
                 while ((entry = Zip.GetNextEntry()) != null)
                 {
-                    string directoryName = Path.GetDirectoryName(entry.Name);
                     // Only the name part is compared, so an entry such as sub/XML also matches.
                     string fileName = Path.GetFileName(entry.Name);
                     var fs = new System.IO.MemoryStream();
@@ -128,10 +127,10 @@ namespace RenvaVik.Functions
                     fs.Position = 0;
                     if (fileName == "XML")
                     {
-                        XmlSerializer qxmlS = new XmlSerializer(typeof(T));
+                        XmlSerializer serializer = new XmlSerializer(typeof(T));
                         XmlTextReader xtextr = new XmlTextReader(fs);
                         xtextr.XmlResolver = null;
-                        retValue = (T)qxmlS.Deserialize(xtextr);
+                        retValue = (T)serializer.Deserialize(xtextr);
 
                         xtextr.Close();
                     }

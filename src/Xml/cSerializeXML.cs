@@ -53,8 +53,8 @@ namespace RenvaVik.Xml
         public string GetXMLString()
         {
             MemoryStream stream = new MemoryStream();
-            XmlSerializer qxmlS = new XmlSerializer(typeof(T));
-            qxmlS.Serialize(stream, this);
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
+            serializer.Serialize(stream, this);
 
             string data = "";
             byte[] b = stream.ToArray();
@@ -67,8 +67,8 @@ namespace RenvaVik.Xml
         public MemoryStream GetXMLStream()
         {
             MemoryStream stream = new MemoryStream();
-            XmlSerializer qxmlS = new XmlSerializer(typeof(T));
-            qxmlS.Serialize(stream, this);
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
+            serializer.Serialize(stream, this);
             stream.Position = 0;
             return stream;
         }
@@ -82,16 +82,16 @@ namespace RenvaVik.Xml
 
             MemoryStream stream = new MemoryStream(d);
 
-            XmlSerializer qxmlS = new XmlSerializer(typeof(T));
+            XmlSerializer serializer = new XmlSerializer(typeof(T));
             XmlTextReader xtextr = new XmlTextReader(stream);
             xtextr.XmlResolver = null;
 
-            T retHH = (T)qxmlS.Deserialize(xtextr);
+            T retValue = (T)serializer.Deserialize(xtextr);
 
 
             xtextr.Close();
 
-            return retHH;
+            return retValue;
 
         }
 
