@@ -45,10 +45,10 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public int GetValue(string section, string key, int default_value)
         {
-            var a = GetData(section, key);
+            var data = GetData(section, key);
             // A null from GetData is treated as a missing key. Any other value goes to conversion
             // and never triggers the write-back.
-            if (a == null)
+            if (data == null)
             {
                 // The default is written only here, for a missing key, so a stored value that
                 // fails to convert stays in the file as it is.
@@ -63,7 +63,7 @@ namespace RenvaVik.Xml
                     // Convert parses text with the current culture. Text that is not a number, or
                     // lies outside the int range, throws and the default is returned. For example,
                     // "3000000000" gives the default.
-                    return Convert.ToInt32(a);
+                    return Convert.ToInt32(data);
                 }
                 catch
                 {
@@ -80,8 +80,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public uint GetValue(string section, string key, uint default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -93,7 +93,7 @@ namespace RenvaVik.Xml
                 {
                     // A negative number or one above 4294967295 throws OverflowException, so "-1"
                     // yields the default rather than a wrapped value.
-                    return Convert.ToUInt32(a);
+                    return Convert.ToUInt32(data);
                 }
                 catch
                 {
@@ -111,8 +111,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public long GetValue(string section, string key, long default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -124,7 +124,7 @@ namespace RenvaVik.Xml
                 {
                     // Text outside the long range, such as "9223372036854775808", overflows and
                     // falls back to the default.
-                    return Convert.ToInt64(a);
+                    return Convert.ToInt64(data);
                 }
                 catch
                 {
@@ -143,8 +143,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public ulong GetValue(string section, string key, ulong default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -156,7 +156,7 @@ namespace RenvaVik.Xml
                 {
                     // "-1" overflows here too. Any value from 0 to 18446744073709551615 is
                     // accepted.
-                    return Convert.ToUInt64(a);
+                    return Convert.ToUInt64(data);
                 }
                 catch
                 {
@@ -174,8 +174,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public string GetValue(string section, string key, string default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -187,7 +187,7 @@ namespace RenvaVik.Xml
                 {
                     // For stored text this returns the same text, so an existing key always wins
                     // over the default, whatever it holds.
-                    return Convert.ToString(a);
+                    return Convert.ToString(data);
                 }
                 catch
                 {
@@ -205,8 +205,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public decimal GetValue(string section, string key, decimal default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -219,7 +219,7 @@ namespace RenvaVik.Xml
                     // SetValue writes with the current culture's separators and this reads with
                     // the current culture. A file written under one culture may be read
                     // differently, or rejected, under another.
-                    return Convert.ToDecimal(a);
+                    return Convert.ToDecimal(data);
                 }
                 catch
                 {
@@ -237,8 +237,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public double GetValue(string section, string key, double default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -250,7 +250,7 @@ namespace RenvaVik.Xml
                 {
                     // Same culture rule as the decimal overload. Text that does not parse returns
                     // the default.
-                    return Convert.ToDouble(a);
+                    return Convert.ToDouble(data);
                 }
                 catch
                 {
@@ -268,8 +268,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public bool GetValue(string section, string key, bool default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -281,7 +281,7 @@ namespace RenvaVik.Xml
                 {
                     // Only "True" or "False", in any letter case, convert. "1" or "yes" throw and
                     // return the default.
-                    return Convert.ToBoolean(a);
+                    return Convert.ToBoolean(data);
                 }
                 catch
                 {
@@ -299,8 +299,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public byte GetValue(string section, string key, byte default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -311,7 +311,7 @@ namespace RenvaVik.Xml
                 try
                 {
                     // The range is 0 to 255, so "256" or "-1" overflow and return the default.
-                    return Convert.ToByte(a);
+                    return Convert.ToByte(data);
                 }
                 catch
                 {
@@ -329,8 +329,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public char GetValue(string section, string key, char default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -342,7 +342,7 @@ namespace RenvaVik.Xml
                 {
                     // Convert.ToChar on text needs exactly one character, so "ab" throws and
                     // returns the default.
-                    return Convert.ToChar(a);
+                    return Convert.ToChar(data);
                 }
                 catch
                 {
@@ -360,8 +360,8 @@ namespace RenvaVik.Xml
         /// <returns>Key value</returns>
         public byte[] GetValue(string section, string key, byte[] default_value)
         {
-            var a = GetData(section, key);
-            if (a == null)
+            var data = GetData(section, key);
+            if (data == null)
             {
                 if (CreateIfMissing)
                     SetValue(section, key, default_value);
@@ -373,8 +373,7 @@ namespace RenvaVik.Xml
                 {
                     // The stored text must be Base64 as written by SetValue(byte[]). Bad
                     // characters or padding throw FormatException and the default comes back.
-                    string b = Convert.ToString(a);
-                    return Convert.FromBase64String(b);
+                    return Convert.FromBase64String(Convert.ToString(data));
                 }
                 catch
                 {
@@ -405,20 +404,17 @@ namespace RenvaVik.Xml
                     // One part is a plain HTML colour, and two parts are alpha followed by an HTML
                     // colour. Three or more parts return the default.
                     var colors = color.Split(',');
-                    System.Drawing.Color ret;
                     if (colors.Length == 1)
                     {
                         // FromHtml accepts #RRGGBB and known colour names such as Red, which is
                         // what ToHtml writes for named colours. The result is opaque.
-                        ret = System.Drawing.ColorTranslator.FromHtml(colors[0]);
-                        return ret;
+                        return System.Drawing.ColorTranslator.FromHtml(colors[0]);
                     }
                     else if (colors.Length == 2)
                     {
                         // Example: "128,#FF11F3" gives A=128, R=255, G=17, B=243. An alpha outside
                         // 0 to 255 makes FromArgb throw, and the default is returned.
-                        ret = System.Drawing.Color.FromArgb(int.Parse(colors[0]), System.Drawing.ColorTranslator.FromHtml(colors[1]));
-                        return ret;
+                        return System.Drawing.Color.FromArgb(int.Parse(colors[0]), System.Drawing.ColorTranslator.FromHtml(colors[1]));
                     }
                     else return default_value;
                 }
@@ -554,8 +550,7 @@ namespace RenvaVik.Xml
         {
             // value must not be null, because Convert.ToBase64String throws ArgumentNullException.
             // GetValue with CreateIfMissing and a null default reaches this path.
-            string b = Convert.ToBase64String(value);
-            base.SetValue(section, key, b);
+            base.SetValue(section, key, Convert.ToBase64String(value));
         }
 
         /// <summary>
@@ -570,10 +565,10 @@ namespace RenvaVik.Xml
             // ToHtml drops alpha, so alpha is prefixed only when the colour is not opaque.
             // FromArgb(128, 255, 17, 243) is written as "128,#FF11F3", and opaque Color.Red is
             // written as "Red".
-            var a=System.Drawing.ColorTranslator.ToHtml(color);
+            var html=System.Drawing.ColorTranslator.ToHtml(color);
             if (!(color.A == 255))
-                a = string.Format("{0},{1}",color.A,a);
-            base.SetValue(section, key, a);
+                html = string.Format("{0},{1}",color.A,html);
+            base.SetValue(section, key, html);
         }
     }
 }
