@@ -11,7 +11,7 @@ namespace RenvaVik.Controls
 	/// </summary>
 	public class LantarioComboBoxImage : ComboBox
 	{
-		ImageList image = new ImageList();
+		ImageList imageList = new ImageList();
 		
 		public LantarioComboBoxImage()
 			: base()
@@ -22,8 +22,8 @@ namespace RenvaVik.Controls
 
 		public ImageList ImageList
 		{
-			get { return this.image; }
-			set { this.image = value; }
+			get { return this.imageList; }
+			set { this.imageList = value; }
 		}
 
 		protected override void OnDrawItem(DrawItemEventArgs e)
@@ -73,7 +73,7 @@ namespace RenvaVik.Controls
 
 						e.Graphics.DrawString(item.Text, font,
 							brush,
-							e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
+							e.Bounds.Left + this.imageList.ImageSize.Width, e.Bounds.Top);
 					}
 					else
 					{
@@ -81,7 +81,7 @@ namespace RenvaVik.Controls
 						// so it lines up with rows that have images.
 						e.Graphics.DrawString(item.Text, font,
 						brush,
-						e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
+						e.Bounds.Left + this.imageList.ImageSize.Width, e.Bounds.Top);
 					}
 
 					brush.Dispose();
@@ -92,7 +92,7 @@ namespace RenvaVik.Controls
 					SolidBrush brush = new SolidBrush(e.ForeColor);
 					e.Graphics.DrawString(this.Items[e.Index].ToString(), e.Font,
 						brush,
-						e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
+						e.Bounds.Left + this.imageList.ImageSize.Width, e.Bounds.Top);
 					brush.Dispose();
 				}
 			}
@@ -101,7 +101,7 @@ namespace RenvaVik.Controls
 				SolidBrush brush = new SolidBrush(e.ForeColor);
 				e.Graphics.DrawString(this.Text, e.Font,
 					brush,
-					e.Bounds.Left + this.image.ImageSize.Width, e.Bounds.Top);
+					e.Bounds.Left + this.imageList.ImageSize.Width, e.Bounds.Top);
 				brush.Dispose();
 			}
 
