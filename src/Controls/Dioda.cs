@@ -60,7 +60,7 @@ namespace RenvaVik.Controls
         /// </summary>
         private void Init()
         {
-            this.Paint += new PaintEventHandler(this.ucDioda_Paint);
+            this.Paint += new PaintEventHandler(this.Dioda_Paint);
             this.Resize += new EventHandler(this.Dioda_Resize);
 
             _color = Color.Red;
@@ -241,7 +241,7 @@ namespace RenvaVik.Controls
             }
         }
         
-        private void ucDioda_Paint(object sender, PaintEventArgs e)
+        private void Dioda_Paint(object sender, PaintEventArgs e)
         {
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             System.Drawing.Drawing2D.GraphicsPath pth = new System.Drawing.Drawing2D.GraphicsPath();
