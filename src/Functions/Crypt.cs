@@ -14,7 +14,7 @@ namespace RenvaVik.Functions
         /// <returns>Zaszyfrowany ciag</returns>
         public static string CryptText(string tekst, string klucz)
         {
-            byte[] tekstzaszyfrowany = System.Text.Encoding.Unicode.GetBytes(tekst);
+            byte[] bajtyTekstu = System.Text.Encoding.Unicode.GetBytes(tekst);
             byte[] haszKlucza;
 
             MD5CryptoServiceProvider hashmd5 = new MD5CryptoServiceProvider();
@@ -28,7 +28,7 @@ namespace RenvaVik.Functions
             tdes.Padding = PaddingMode.PKCS7;
 
             ICryptoTransform cTransform = tdes.CreateEncryptor();
-            byte[] result = cTransform.TransformFinalBlock(tekstzaszyfrowany, 0, tekstzaszyfrowany.Length);
+            byte[] result = cTransform.TransformFinalBlock(bajtyTekstu, 0, bajtyTekstu.Length);
             tdes.Clear();
 
             for (int i = 0; i < result.Length; i++)
@@ -66,8 +66,7 @@ namespace RenvaVik.Functions
                 byte[] wynik = cTransform.TransformFinalBlock(bajty, 0, bajty.Length);
                 tdes.Clear();
 
-                string wynikString = System.Text.Encoding.Unicode.GetString(wynik);
-                return wynikString;
+                return System.Text.Encoding.Unicode.GetString(wynik);
             }
             catch
             {
@@ -85,8 +84,7 @@ namespace RenvaVik.Functions
             {
                 byte[] encData_byte = new byte[data.Length];
                 encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
-                string encodedData = Convert.ToBase64String(encData_byte);
-                return encodedData;
+                return Convert.ToBase64String(encData_byte);
             }
             catch(Exception ex)
             {
@@ -109,8 +107,7 @@ namespace RenvaVik.Functions
                 int charCount = decoder.GetCharCount(todecode_byte, 0, todecode_byte.Length);
                 char[] decoded_char = new char[charCount];
                 decoder.GetChars(todecode_byte, 0, todecode_byte.Length, decoded_char, 0);
-                string result = new String(decoded_char);
-                return result;
+                return new String(decoded_char);
             }
             catch
             {
