@@ -366,8 +366,7 @@ namespace RenvaVik.Base
 
         public object Clone()
         {
-            MsSQL sql = new MsSQL(sServer, sDataBase, sUser, sPassword, sApplicationName);
-            return sql;
+            return new MsSQL(sServer, sDataBase, sUser, sPassword, sApplicationName);
         }
         #endregion
 

@@ -210,8 +210,7 @@ namespace RenvaVik.Base
 		{
 			// Copies the settings, not the connection. The clone opens its own connection and
 			// needs its own Dispose.
-			PostgreSQL pg_sql = new PostgreSQL(Server, DataBase, User, Password, OleDb);
-			return pg_sql;
+			return new PostgreSQL(Server, DataBase, User, Password, OleDb);
 		}
 
 		/// <summary>
